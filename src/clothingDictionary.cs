@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class clothingDictionary : MonoBehaviour
+{
+    [SerializeField]
+    public clothingTemplate[] dictionary;
+}
