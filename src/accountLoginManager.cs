@@ -8,13 +8,14 @@ public class accountLoginManager: MonoBehaviour
     public InputField pass;
     public Text info;
     public string[] items;
+    public string accountServer = "https://game-accounts.example/";
 
     void Start() {
         StartCoroutine(StartLoad());
     }
 
     IEnumerator StartLoad(){
-        WWW info = new WWW("https://game-accounts.example/accountData.php");
+        WWW info = new WWW(accountServer + "accountData.php");
         yield return info;
         string data = info.text;
 
@@ -39,7 +40,7 @@ public class accountLoginManager: MonoBehaviour
         WWWForm form = new WWWForm();
         form.AddField("usernamePost",user.text);
 
-        WWW itemsData = new WWW("https://game-accounts.example/findUser.php", form);
+        WWW itemsData = new WWW(accountServer + "findUser.php", form);
         yield return itemsData;
         Debug.Log(itemsData.text);
 
@@ -49,7 +50,7 @@ public class accountLoginManager: MonoBehaviour
             Debug.Log("FOUND!");
             WWWForm formPass = new WWWForm();
             formPass.AddField("usernamePost",user.text);
-            WWW password = new WWW("https://game-accounts.example/findPass.php", formPass);
+            WWW password = new WWW(accountServer + "findPass.php", formPass);
             yield return password;
             if(password.text == pass.text){
                 Debug.Log("correctPassword!");

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Shows one of the menu's tabs and hides the others.
+/// </summary>
+public class menuTabManager : MonoBehaviour
+{
+    public GameObject[] tabs;
+
+    public void ChangeTab(int tab)
+    {
+        for (int i = 0; i < tabs.Length; i++)
+        {
+            tabs[i].SetActive(i == tab);
+        }
+    }
+}
