@@ -1,5 +1,5 @@
-// The host's part, done in code where the Unity editor and engine would do it: builds the scenes
-// and prefabs, runs frames, presses keys, delivers the reload animation event, prints each step.
+// The host's part: builds the scenes and prefabs as the Unity editor holds them, runs frames,
+// presses keys, delivers the reload animation event and prints each step.
 using System;
 using System.Linq;
 using System.Threading;
@@ -11,10 +11,13 @@ using Object = UnityEngine.Object;
 
 public static class Example
 {
-    // Arguments: the account server's address, a user, a password, then the keys to press.
     public static void Main(string[] args)
     {
-        accountLoginManager login = Menu(args[0], args[1], args[2]);
+        GameObject menu = new("menu");
+        menu.AddComponent<menuTabManager>().tabs = Enumerable.Range(0, 5).Select(i => Child("tab", menu)).ToArray();
+        accountLoginManager login = menu.AddComponent<accountLoginManager>();
+        (login.accountServer, login.user, login.pass) = (args[0], menu.AddComponent<InputField>(), menu.AddComponent<InputField>());
+        (login.user.text, login.pass.text) = (args[1], args[2]);
         Settle();
         login.Acceptbutton();
         Settle();
@@ -31,71 +34,46 @@ public static class Example
         // As Photon's scene sync loads the room's map.
         SceneManager.LoadScene((string)PhotonNetwork.CurrentRoom.CustomProperties["mapSelected"]);
         Engine.Frame();
-        playerWeapon player = Object.FindObjectOfType<playerWeapon>();
-        Console.WriteLine($"Player spawned at {player.transform.position} in {SceneManager.GetActiveScene().name}, players: {Object.FindObjectsOfType<playerWeapon>().Length}");
-        GameObject other = PhotonNetwork.InstantiateCopy("Player", Vector3.zero, Quaternion.identity, player.GetComponent<PhotonView>().ViewID);
+        playerWeapon player = Object.FindObjectOfType<playerWeapon>(), other = PhotonNetwork.InstantiateCopy("Player", default, Quaternion.identity, 1).GetComponent<playerWeapon>();
+        Console.WriteLine($"Player spawned at {player.transform.position} in {SceneManager.GetActiveScene().name}");
         Engine.Frame();
-        foreach (GameObject copy in new[] { player.gameObject, other })
+        foreach (playerWeapon copy in new[] { player, other })
         {
-            Console.WriteLine($"{(copy == other ? "other" : "own")} copy: camera active {copy.GetComponent<playerWeapon>().neck.transform.GetChild(0).gameObject.activeSelf}, clothes {string.Join(", ", copy.GetComponentsInChildren<clothingPart>().Select(p => p.name + " on " + p.transform.parent.name))}");
+            Console.WriteLine($"camera shown {copy.neck.transform.GetChild(0).gameObject.activeSelf}, clothes on " + string.Join(", ", copy.GetComponentsInChildren<clothingPart>().Select(p => p.transform.parent.gameObject.name)));
         }
-
-        Animator animator = player.GetComponent<Animator>();
         foreach (string key in args.Skip(3))
         {
-            int before = animator.triggers.Count;
+            var triggers = player.GetComponent<Animator>().triggers;
+            triggers.Clear();
             Input.keysDown.Add(Enum.Parse<KeyCode>(key));
             for (int i = 0; i < 20; i++) Engine.Frame();
-            string[] triggers = animator.triggers.Skip(before).ToArray();
             if (triggers.Contains("reload")) player.gameObject.SendMessage("Reload");
-            Console.WriteLine($"{key}: triggers [{string.Join(" ", triggers)}], ammo {player.currentAmmo}, projectiles {Object.FindObjectsOfType<weaponProjectile>().Length}, neck rotationY {player.neck.GetComponent<smoothMouseLook>().rotationY:0.00}, "
-                + $"other copy's neck {Quaternion.Angle(player.neck.transform.rotation, other.GetComponent<playerWeapon>().neck.transform.rotation):0.00} deg behind");
+            Console.WriteLine($"{key}: triggers [{string.Join(" ", triggers)}], ammo {player.currentAmmo}, projectiles {Object.FindObjectsOfType<weaponProjectile>().Length}, "
+                + $"neck pitched {Quaternion.Angle(Quaternion.identity, player.neck.transform.rotation):0.00} deg, other copy's {Quaternion.Angle(Quaternion.identity, other.neck.transform.rotation):0.00}");
         }
-        foreach (weaponProjectile shot in Object.FindObjectsOfType<weaponProjectile>()) shot.gameObject.SendMessage("OnCollisionEnter", new Collision());
-        Engine.Frame();
-        Console.WriteLine($"after the hits: projectiles {Object.FindObjectsOfType<weaponProjectile>().Length}, impact effects {Object.FindObjectsOfType<randomPitch>().Length}");
     }
 
-    // Runs frames until no coroutine waits, as for a web request.
+    // Runs frames while a coroutine waits, as on a web request.
     static void Settle()
     {
-        do
-        {
-            Engine.Frame();
-            Thread.Sleep(5);
-        } while (Engine.RunningCoroutines > 0);
+        for (Engine.Frame(); Engine.RunningCoroutines > 0; Engine.Frame()) Thread.Sleep(5);
         Console.WriteLine("tab shown: " + Array.FindIndex(Object.FindObjectOfType<menuTabManager>().tabs, t => t.activeSelf));
     }
 
     public static GameObject Child(string name, GameObject parent)
     {
-        GameObject o = new GameObject(name);
+        GameObject o = new(name);
         o.transform.SetParent(parent.transform);
         return o;
     }
 
-    // The login menu: five tabs, and the login manager with its fields.
-    public static accountLoginManager Menu(string accountServer, string user, string password)
-    {
-        GameObject menu = new GameObject("menu");
-        menu.AddComponent<menuTabManager>().tabs = Enumerable.Range(0, 5).Select(i => Child("tab" + i, menu)).ToArray();
-        accountLoginManager login = menu.AddComponent<accountLoginManager>();
-        login.accountServer = accountServer;
-        (login.user, login.pass) = (menu.AddComponent<InputField>(), menu.AddComponent<InputField>());
-        (login.user.text, login.pass.text) = (user, password);
-        return login;
-    }
-
-    // Rooms on Photon's server, and a browser row for each under the match manager.
     public static serverListing[] Browser(params (string name, string map)[] rooms)
     {
-        GameObject browser = new GameObject("browser");
+        GameObject browser = new("browser");
         browser.AddComponent<networkMatchManager>();
         return rooms.Select(r =>
         {
-            Room room = new Room { Name = r.name };
-            room.CustomProperties["mapSelected"] = r.map;
-            PhotonNetwork.rooms.Add(room);
+            PhotonNetwork.rooms.Add(new Room { Name = r.name, CustomProperties = { ["mapSelected"] = r.map } });
             serverListing row = Child(r.name, browser).AddComponent<serverListing>();
             (row.name, row.players, row.ping) = (r.name, "1/8", "40");
             row.textObjs = Enumerable.Range(0, 4).Select(i => Child("label", row.gameObject).AddComponent<Text>().gameObject).ToArray();
@@ -105,17 +83,14 @@ public static class Example
 
     public static spawnPlayer Spawner(bool mine)
     {
-        GameObject spawner = new GameObject("spawner");
+        GameObject spawner = new("spawner");
         spawner.AddComponent<PhotonView>().IsMine = mine;
         return spawner.AddComponent<spawnPlayer>();
     }
 
-    public static AudioClip Clip(float seconds) => AudioClip.Create("clip", (int)(seconds * 1000), 1, 1000, false);
-
-    // The Player prefab: weapon and clothes, and a neck that looks up and down, with the camera.
     public static GameObject Player()
     {
-        GameObject player = new GameObject("Player"), neck = Child("neck", player), camera = Child("camera", neck), gun = Child("gun", camera);
+        GameObject player = new("Player"), neck = Child("neck", player), camera = Child("camera", neck), gun = Child("gun", camera);
         player.AddComponent<PhotonView>();
         player.AddComponent<Animator>();
         player.AddComponent<smoothMouseLook>();
@@ -125,39 +100,36 @@ public static class Example
         camera.AddComponent<Camera>();
         camera.AddComponent<disableIfNotMine>();
         Child("muzzle", gun).AddComponent<firePoint>();
-
         playerWeapon weapon = player.AddComponent<playerWeapon>();
         (weapon.models, weapon.leftModels, weapon.neck, weapon.currentAmmo) = (new[] { gun }, new[] { Child("leftGun", camera) }, neck, 3);
         weapon.currentWeapon = new weaponTemplate { fireRate = 0.25f, clipSize = 3, recoilX = 1, recoilY = 2, meleeDelay = 0.5f, projectile = Projectile() };
 
-        clothingTemplate[] dictionary = { Clothing(0, "cap", ClothingAnchor.h), Clothing(1, "jacket", ClothingAnchor.b, ClothingAnchor.l, ClothingAnchor.r), Clothing(2, "jeans", ClothingAnchor.lLeg, ClothingAnchor.rLeg), null };
         foreach (ClothingAnchor anchor in Enum.GetValues<ClothingAnchor>()) Child(anchor + " anchor", player).AddComponent<clothingAnchr>().anchor = anchor;
+        clothingTemplate[] dictionary = { Clothing(0, "cap", ClothingAnchor.h), Clothing(1, "jacket", ClothingAnchor.b, ClothingAnchor.l, ClothingAnchor.r), Clothing(2, "jeans", ClothingAnchor.lLeg, ClothingAnchor.rLeg), null };
         player.AddComponent<clothingDictionary>().dictionary = dictionary;
         clothingManager.clothingSelection selection = player.AddComponent<clothingManager>().currentSelection;
-        (selection.head, selection.body, selection.pants) = (dictionary[0], dictionary[1], dictionary[2]);
-        // Barefoot: its ID names the dictionary's empty entry.
-        selection.feet = new clothingTemplate { clothingID = 3 };
+        // Barefoot: the dictionary's entry 3 is empty.
+        (selection.head, selection.body, selection.pants, selection.feet) = (dictionary[0], dictionary[1], dictionary[2], new clothingTemplate { clothingID = 3 });
         return Engine.Prefab(player);
     }
 
     static clothingTemplate Clothing(int id, string itemName, params ClothingAnchor[] anchors)
     {
-        GameObject prefab = new GameObject(itemName);
+        GameObject prefab = new(itemName);
         foreach (ClothingAnchor anchor in anchors) Child(itemName, prefab).AddComponent<clothingPart>().anchor = anchor;
         return new clothingTemplate { clothingID = id, itemName = itemName, prefab = Engine.Prefab(prefab) };
     }
 
-    // A projectile that sounds as it is fired and leaves an impact effect where it hits.
     public static GameObject Projectile()
     {
-        GameObject impact = new GameObject("impact"), projectile = new GameObject("projectile");
-        impact.AddComponent<AudioSource>().clip = Clip(0.3f);
+        GameObject impact = new("impact"), projectile = new("projectile");
+        impact.AddComponent<AudioSource>().clip = new AudioClip { length = 0.3f };
         impact.AddComponent<randomPitch>();
         impact.AddComponent<WaitTillDestory>().seconds = 1;
         projectile.AddComponent<Rigidbody>().mass = 0.5f;
         projectile.AddComponent<reloadAudio>();
         weaponProjectile shot = projectile.AddComponent<weaponProjectile>();
-        (shot.startSpeed, shot.destroyObOnHit, shot.fireFX, shot.onCollide) = (20, true, Clip(0.5f), Engine.Prefab(impact));
+        (shot.startSpeed, shot.destroyObOnHit, shot.fireFX, shot.onCollide) = (20, true, new AudioClip { length = 0.5f }, Engine.Prefab(impact));
         return Engine.Prefab(projectile);
     }
 }

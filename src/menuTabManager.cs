@@ -1,8 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// Shows one of the menu's tabs and hides the others.
-/// </summary>
 public class menuTabManager : MonoBehaviour
 {
     public GameObject[] tabs;

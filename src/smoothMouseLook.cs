@@ -2,17 +2,14 @@ using Photon.Pun;
 using UnityEngine;
 
 /// <summary>
-/// The owner's mouse turns rotationX (left-right) or rotationY (up-down), and the transform eases
-/// toward them, so anything added to them, such as recoil, moves the aim.
+/// The owner's mouse turns rotationX (left-right) or rotationY (up-down); the transform eases toward them.
 /// </summary>
 public class smoothMouseLook : MonoBehaviour
 {
     public enum RotationAxes { MouseX, MouseY }
 
-    public RotationAxes axes = RotationAxes.MouseX;
-    public float sensitivity = 2f;
-    public float smoothing = 10f;
-
+    public RotationAxes axes;
+    public float sensitivity = 2f, smoothing = 10f;
     public float rotationX;
     public float rotationY;
 
@@ -22,17 +19,10 @@ public class smoothMouseLook : MonoBehaviour
         {
             return;
         }
-        Quaternion target;
         if (axes == RotationAxes.MouseX)
-        {
             rotationX += Input.GetAxis("Mouse X") * sensitivity;
-            target = Quaternion.Euler(0, rotationX, 0);
-        }
         else
-        {
             rotationY += Input.GetAxis("Mouse Y") * sensitivity;
-            target = Quaternion.Euler(-rotationY, 0, 0);
-        }
-        transform.localRotation = Quaternion.Slerp(transform.localRotation, target, Time.deltaTime * smoothing);
+        transform.localRotation = Quaternion.Slerp(transform.localRotation, Quaternion.Euler(-rotationY, rotationX, 0), Time.deltaTime * smoothing);
     }
 }

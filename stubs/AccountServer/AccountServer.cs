@@ -1,11 +1,9 @@
 // Stand-in for the game's account web server: http on 127.0.0.1, answering accountData.php,
 // findUser.php and findPass.php from the accounts on its command line: PORT name:password ...
-using System;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 using System.Web;
 
@@ -14,13 +12,12 @@ public static class AccountServer
     public static void Main(string[] args)
     {
         Start(int.Parse(args[0]), args[1..]);
-        Console.WriteLine("account server on http://127.0.0.1:" + args[0] + "/");
-        Thread.Sleep(Timeout.Infinite);
+        Task.Delay(-1).Wait();
     }
 
     public static HttpListener Start(int port, string[] accounts)
     {
-        HttpListener listener = new HttpListener();
+        HttpListener listener = new();
         listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
         listener.Start();
         Task.Run(async () =>

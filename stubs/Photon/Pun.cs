@@ -1,5 +1,5 @@
-// Stand-in for Photon PUN's client (Photon.Pun) and for the rooms that Photon's server holds, in one
-// process: every client's copy of a networked object lives in the one scene and shares its ViewID.
+// Stand-in for Photon PUN's client and the rooms of Photon's server, in one process: the clients'
+// copies of a networked object live in the one scene, sharing its ViewID.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -18,15 +18,14 @@ public interface IPunObservable
     void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info);
 }
 
-public sealed class PhotonStream(bool writing, List<object> data)
+public sealed class PhotonStream(bool writing, Queue<object> data)
 {
-    int read;
     public bool IsWriting => writing;
-    public object ReceiveNext() => data[read++];
+    public object ReceiveNext() => data.Dequeue();
 
     public void Serialize<T>(ref T obj)
     {
-        if (IsWriting) data.Add(obj);
+        if (writing) data.Enqueue(obj);
         else obj = (T)ReceiveNext();
     }
 }
@@ -34,14 +33,14 @@ public sealed class PhotonStream(bool writing, List<object> data)
 public sealed class Room
 {
     public string Name;
-    public readonly Dictionary<object, object> CustomProperties = new Dictionary<object, object>();
+    public readonly Dictionary<object, object> CustomProperties = new();
 }
 
 public static class PhotonNetwork
 {
-    // The rooms Photon's server holds, filled by the host, and the buffered RPCs of each ViewID.
-    public static readonly List<Room> rooms = new List<Room>();
-    internal static readonly Dictionary<int, List<(string method, object[] args)>> buffered = new Dictionary<int, List<(string, object[])>>();
+    // The rooms on Photon's server.
+    public static readonly List<Room> rooms = new();
+    internal static readonly Dictionary<int, List<(string, object[])>> buffered = new();
     static int lastViewID;
     public static Room CurrentRoom { get; private set; }
 
@@ -49,21 +48,24 @@ public static class PhotonNetwork
     {
         rooms.Clear();
         buffered.Clear();
-        (CurrentRoom, lastViewID) = (null, 0);
+        CurrentRoom = null;
     }
 
-    public static bool JoinRoom(string roomName) => (CurrentRoom = rooms.Find(r => r.Name == roomName) ?? CurrentRoom)?.Name == roomName;
+    public static bool JoinRoom(string roomName)
+    {
+        Room room = rooms.Find(r => r.Name == roomName);
+        CurrentRoom = room ?? CurrentRoom;
+        return room != null;
+    }
 
-    public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation) => InstantiateCopy(prefabName, position, rotation, lastViewID + 1, true);
+    public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation) => InstantiateCopy(prefabName, position, rotation, ++lastViewID, true);
 
-    // A client's copy of the registered prefab whose views take the ViewIDs from viewID on: this
-    // client's own, or, as the host makes it, another client's copy of them.
+    // A copy of the registered prefab: this client's, or, made by the host, another client's.
     public static GameObject InstantiateCopy(string prefabName, Vector3 position, Quaternion rotation, int viewID, bool mine = false)
     {
-        GameObject o = Object.Instantiate(Resources.Load<GameObject>(prefabName), position, rotation);
-        foreach (PhotonView view in o.GetComponentsInChildren<PhotonView>()) (view.ViewID, view.IsMine) = (viewID++, mine);
-        lastViewID = System.Math.Max(lastViewID, viewID - 1);
-        return o;
+        PhotonView view = Object.Instantiate(Resources.Load<GameObject>(prefabName), position, rotation).GetComponent<PhotonView>();
+        (view.ViewID, view.IsMine) = (viewID, mine);
+        return view.gameObject;
     }
 }
 
@@ -73,38 +75,35 @@ public class PhotonView : MonoBehaviour
     public bool IsMine;
     int delivered;
 
-    public void RPC(string methodName, RpcTarget target, params object[] parameters)
-    {
-        PhotonNetwork.buffered.TryAdd(ViewID, new List<(string, object[])>());
-        PhotonNetwork.buffered[ViewID].Add((methodName, parameters));
-        foreach (PhotonView copy in Copies()) copy.Deliver();
-    }
-
     IEnumerable<PhotonView> Copies() => FindObjectsOfType<PhotonView>().Where(v => v.ViewID == ViewID);
 
-    // Runs, once each, the buffered RPCs of this ViewID that this copy has not run yet.
-    void Deliver()
+    public void RPC(string methodName, RpcTarget target, params object[] parameters)
     {
-        List<(string method, object[] args)> calls = PhotonNetwork.buffered.GetValueOrDefault(ViewID, new List<(string, object[])>());
-        for (; delivered < calls.Count; delivered++)
+        PhotonNetwork.buffered.TryAdd(ViewID, new());
+        PhotonNetwork.buffered[ViewID].Add((methodName, parameters));
+        foreach (PhotonView copy in Copies()) copy.Start();
+    }
+
+    // Runs the buffered RPCs of this ViewID that this copy has not run.
+    void Start()
+    {
+        for (var calls = PhotonNetwork.buffered.GetValueOrDefault(ViewID, new()); delivered < calls.Count; delivered++)
         {
-            foreach (MonoBehaviour b in GetComponents<MonoBehaviour>())
+            foreach (MonoBehaviour b in gameObject.GetComponents<MonoBehaviour>())
             {
-                MethodInfo m = b.GetType().GetMethod(calls[delivered].method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                if (m != null && m.IsDefined(typeof(PunRPC))) m.Invoke(b, BindingFlags.DoNotWrapExceptions, null, calls[delivered].args, null);
+                MethodInfo m = b.GetType().GetMethod(calls[delivered].Item1, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (m?.IsDefined(typeof(PunRPC)) == true) m.Invoke(b, BindingFlags.DoNotWrapExceptions, null, calls[delivered].Item2, null);
             }
         }
     }
 
-    void Start() => Deliver();
-
-    // The owner's copy writes its observed components each frame; the other copies read them.
+    // The owner's copy writes its observed components, the others read them.
     void Update()
     {
         if (!IsMine) return;
-        List<object> data = new List<object>();
+        Queue<object> data = new();
         Serialize(new PhotonStream(true, data));
-        foreach (PhotonView copy in Copies().Where(v => v != this)) copy.Serialize(new PhotonStream(false, data));
+        foreach (PhotonView copy in Copies().Where(v => v != this)) copy.Serialize(new PhotonStream(false, new(data)));
     }
 
     void Serialize(PhotonStream stream)

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: the frame loop and coroutines, driven by the host through Engine,
-// with input, time, logging, resources and web requests.
+// Stand-in for the Unity engine: the frame loop the host drives, coroutines, input, time, logging,
+// resources and web requests.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,67 +12,55 @@ namespace UnityEngine;
 
 public static class Engine
 {
-    internal static readonly List<GameObject> roots = new List<GameObject>();
-    internal static readonly List<Object> doomed = new List<Object>();
-    static readonly List<Coroutine> coroutines = new List<Coroutine>();
-    static int frameCount;
+    internal static readonly List<GameObject> roots = new();
+    internal static readonly List<Object> doomed = new();
+    static readonly List<Coroutine> coroutines = new();
+    static int frame;
     public static int RunningCoroutines => coroutines.Count;
 
-    // Empties the scene, clock, input and resources, for a fresh run.
     public static void Reset()
     {
         roots.Clear();
-        doomed.Clear();
         coroutines.Clear();
-        Resources.assets.Clear();
-        Time.time = 0;
-        SceneManagement.SceneManager.LoadScene("");
     }
 
-    // Takes a hierarchy out of the scene, as a prefab the editor keeps.
+    // Takes a hierarchy out of the scene, as a prefab.
     public static GameObject Prefab(GameObject root)
     {
         roots.Remove(root);
         return root;
     }
 
-    // Start for new behaviours, Update, coroutines, then the objects destroyed during the frame.
+    // Start for new components, Update, coroutines, then what was destroyed.
     public static void Frame(float deltaTime = 1 / 60f)
     {
-        frameCount++;
+        frame++;
         Time.time += Time.deltaTime = deltaTime;
-        List<Behaviour> live = Scene().SelectMany(g => g.components).OfType<Behaviour>().ToList();
-        foreach (Behaviour b in live.Where(b => !b.started && b.isActiveAndEnabled))
+        List<Component> live = Scene().SelectMany(g => g.components).ToList();
+        foreach (Component c in live.Where(c => !c.started && c.live))
         {
-            b.started = true;
-            Send(b, "Start");
+            c.started = true;
+            Send(c, "Start");
         }
-        foreach (Behaviour b in live.Where(b => b.started && b.isActiveAndEnabled)) Send(b, "Update");
-        foreach (Coroutine c in coroutines.ToList().Where(c => c.frame < frameCount && !c.Waiting())) Step(c);
+        foreach (Component c in live.Where(c => c.started && c.live)) Send(c, "Update");
+        foreach (Coroutine c in coroutines.ToList().Where(c => c.frame < frame && !c.Waiting())) Step(c);
         doomed.ForEach(Remove);
         doomed.Clear();
         Input.keysDown.Clear();
         Input.axes.Clear();
     }
 
-    // Every active object of the scene, depth first.
     internal static IEnumerable<GameObject> Scene() => roots.ToList().SelectMany(r => r.Tree());
 
-    // Calls a message method by name, private ones included.
     internal static void Send(Component target, string method, object argument = null)
     {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            MethodInfo m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (m == null) continue;
-            m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Length == 0 ? null : new[] { argument }, null);
-            return;
-        }
+        MethodInfo m = target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+        m?.Invoke(target, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Length == 0 ? null : new[] { argument }, null);
     }
 
     internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
     {
-        Coroutine c = new Coroutine { owner = owner, routine = routine };
+        Coroutine c = new() { owner = owner, routine = routine };
         coroutines.Add(c);
         Step(c);
         return c;
@@ -80,36 +68,25 @@ public static class Engine
 
     static void Step(Coroutine c)
     {
-        if (c.owner.destroyed || !c.routine.MoveNext())
-        {
-            coroutines.Remove(c);
-            return;
-        }
-        (c.wait, c.frame) = (c.routine.Current, frameCount);
-        if (c.wait is WaitForSeconds w) c.until = Time.time + w.seconds;
+        if (c.owner.destroyed || !c.routine.MoveNext()) coroutines.Remove(c);
+        else (c.wait, c.frame, c.until) = (c.routine.Current as CustomYieldInstruction, frame, Time.time + ((c.routine.Current as WaitForSeconds)?.seconds ?? 0));
     }
 
-    // A copy of original's hierarchy in the scene, with its references inside it pointed to the copies.
+    // References inside the copy point to the copies.
     internal static GameObject Clone(GameObject original)
     {
-        Dictionary<Object, Object> map = new Dictionary<Object, Object>();
-        GameObject root = new GameObject(original, map);
+        Dictionary<Object, Object> map = new();
+        GameObject root = new(original, map);
         List<Component> copies = map.Values.OfType<Component>().ToList();
         foreach (Component c in copies)
         {
-            for (Type t = c.GetType(); t != typeof(Object); t = t.BaseType)
+            foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
             {
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (f.GetValue(c) is Object o && map.TryGetValue(o, out Object copy)) f.SetValue(c, copy);
-                    if (!(f.GetValue(c) is Object[] array)) continue;
-                    Array remapped = (Array)array.Clone();
-                    for (int i = 0; i < array.Length; i++)
-                    {
-                        if (!(array[i] is null) && map.TryGetValue(array[i], out Object item)) remapped.SetValue(item, i);
-                    }
-                    f.SetValue(c, remapped);
-                }
+                object value = f.GetValue(c);
+                if (value is Object o && map.TryGetValue(o, out Object copy)) f.SetValue(c, copy);
+                if (!(value is Object[] array)) continue;
+                f.SetValue(c, array = (Object[])array.Clone());
+                for (int i = 0; i < array.Length; i++) array[i] = array[i] is null ? null : map.GetValueOrDefault(array[i], array[i]);
             }
         }
         roots.Add(root);
@@ -126,10 +103,10 @@ public static class Engine
             return;
         }
         Transform t = ((GameObject)o).transform;
-        if (t.parent == null) roots.Remove(t.gameObject);
-        else t.parent.children.Remove(t);
-        t.children.ForEach(child => Remove(child.gameObject));
+        t.parent?.children.Remove(t);
+        roots.Remove(t.gameObject);
         t.gameObject.components.ForEach(part => part.destroyed = true);
+        t.children.ToList().ForEach(child => Remove(child.gameObject));
     }
 }
 
@@ -137,10 +114,10 @@ public sealed class Coroutine
 {
     internal MonoBehaviour owner;
     internal IEnumerator routine;
-    internal object wait;
+    internal CustomYieldInstruction wait;
     internal float until;
     internal int frame;
-    internal bool Waiting() => wait is WaitForSeconds ? Time.time < until : wait is CustomYieldInstruction y && y.keepWaiting;
+    internal bool Waiting() => Time.time < until || wait?.keepWaiting == true;
 }
 
 public sealed class WaitForSeconds(float seconds)
@@ -160,17 +137,16 @@ public sealed class WaitUntil(Func<bool> predicate) : CustomYieldInstruction
 
 public sealed class WWWForm
 {
-    internal readonly Dictionary<string, string> fields = new Dictionary<string, string>();
+    internal readonly Dictionary<string, string> fields = new();
     public void AddField(string fieldName, string value) => fields[fieldName] = value;
 }
 
 // A real HTTP request: GET, or POST of the form's fields url-encoded.
 public sealed class WWW : CustomYieldInstruction
 {
-    static readonly HttpClient client = new HttpClient();
+    static readonly HttpClient client = new();
     readonly Task<string> request;
-    public WWW(string url) => request = Read(client.GetAsync(url));
-    public WWW(string url, WWWForm form) => request = Read(client.PostAsync(url, new FormUrlEncodedContent(form.fields)));
+    public WWW(string url, WWWForm form = null) => request = Read(form == null ? client.GetAsync(url) : client.PostAsync(url, new FormUrlEncodedContent(form.fields)));
     static async Task<string> Read(Task<HttpResponseMessage> response) => await (await response).Content.ReadAsStringAsync();
     public override bool keepWaiting => !request.IsCompleted;
     public string text => request.IsCompletedSuccessfully ? request.Result : "";
@@ -183,11 +159,11 @@ public static class Time
 
 public enum KeyCode { Alpha1, G, H, R, Mouse0 }
 
+// What the host pressed and moved this frame.
 public static class Input
 {
-    // What the host pressed and moved this frame.
-    public static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-    public static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+    public static readonly HashSet<KeyCode> keysDown = new();
+    public static readonly Dictionary<string, float> axes = new();
     public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
     public static float GetAxis(string axisName) => axes.GetValueOrDefault(axisName);
 }
@@ -202,9 +178,9 @@ public static class Random
     public static float Range(float minInclusive, float maxInclusive) => minInclusive + (float)System.Random.Shared.NextDouble() * (maxInclusive - minInclusive);
 }
 
+// The prefabs the host registers by name.
 public static class Resources
 {
-    // The prefabs the host registers by name, as the editor's Resources folders hold them.
-    public static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
+    public static readonly Dictionary<string, Object> assets = new();
     public static T Load<T>(string path) where T : Object => assets.GetValueOrDefault(path) as T;
 }

@@ -1,36 +1,33 @@
-// Stand-in for the Unity engine: objects, components and transforms of the one live scene.
+// Stand-in for the Unity engine: objects, components, transforms and maths.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Num = System.Numerics;
 
 namespace UnityEngine;
 
 public class Object
 {
     internal bool destroyed;
-    public virtual string name { get; set; }
 
     public static void Destroy(Object obj) => Engine.doomed.Add(obj);
-    public static T Instantiate<T>(T original) where T : Object => (T)(Object)Engine.Clone((GameObject)(Object)original);
-
-    public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-    {
-        Transform t = ((GameObject)(Object)(original = Instantiate(original))).transform;
-        t.position = position;
-        t.rotation = rotation;
-        return original;
-    }
-
     public static T[] FindObjectsOfType<T>() where T : Object => Engine.Scene().SelectMany(g => g.components).OfType<T>().ToArray();
     public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
+
+    public static T Instantiate<T>(T original, Vector3? position = null, Quaternion? rotation = null) where T : Object
+    {
+        Transform t = Engine.Clone((GameObject)(Object)original).transform;
+        if (position != null) (t.position, t.rotation) = (position.Value, rotation.Value);
+        return (T)(Object)t.gameObject;
+    }
 }
 
 public class ScriptableObject : Object { }
 
 public sealed class GameObject : Object
 {
-    internal readonly List<Component> components = new List<Component>();
-    public string tag = "Untagged";
+    internal readonly List<Component> components = new();
+    public string name, tag = "Untagged";
     public bool activeSelf { get; private set; } = true;
     public Transform transform { get; private set; }
 
@@ -41,7 +38,7 @@ public sealed class GameObject : Object
         Engine.roots.Add(this);
     }
 
-    // A copy of original's hierarchy, out of the scene; map pairs each original with its copy.
+    // map pairs each original with its copy.
     internal GameObject(GameObject original, Dictionary<Object, Object> map)
     {
         (name, tag, activeSelf, map[original]) = (original.name, original.tag, original.activeSelf, this);
@@ -54,8 +51,7 @@ public sealed class GameObject : Object
         foreach (Transform child in original.transform.children)
         {
             Transform copy = new GameObject(child.gameObject, map).transform;
-            copy.parent = transform;
-            transform.children.Add(copy);
+            (copy.parent = transform).children.Add(copy);
         }
     }
 
@@ -81,10 +77,8 @@ public sealed class GameObject : Object
     public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
     public T[] GetComponentsInChildren<T>() => Tree().SelectMany(g => g.components).OfType<T>().ToArray();
 
-    // This object and its descendants, depth first, skipping inactive ones.
     internal IEnumerable<GameObject> Tree() => activeSelf ? transform.children.ToList().SelectMany(c => c.gameObject.Tree()).Prepend(this) : Enumerable.Empty<GameObject>();
 
-    // Calls methodName on this object's MonoBehaviours, as the host delivers collisions and events.
     public void SendMessage(string methodName, object value = null)
     {
         foreach (MonoBehaviour b in GetComponents<MonoBehaviour>()) Engine.Send(b, methodName, value);
@@ -98,12 +92,10 @@ public class Component : Object
     internal bool started;
     public GameObject gameObject { get; internal set; }
     public Transform transform => gameObject.transform;
-    public override string name { get => gameObject.name; set => gameObject.name = value; }
+    internal bool live => !destroyed && gameObject.activeInHierarchy;
     public T GetComponent<T>() => gameObject.GetComponent<T>();
-    public T[] GetComponents<T>() => gameObject.GetComponents<T>();
     public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
     public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
-
     public T GetComponentInParent<T>()
     {
         for (Transform t = transform; t != null; t = t.parent)
@@ -121,12 +113,7 @@ public class Component : Object
     }
 }
 
-public class Behaviour : Component
-{
-    public bool isActiveAndEnabled => !destroyed && gameObject.activeInHierarchy;
-}
-
-public class MonoBehaviour : Behaviour
+public class MonoBehaviour : Component
 {
     public Coroutine StartCoroutine(System.Collections.IEnumerator routine) => Engine.StartCoroutine(this, routine);
     public static void print(object message) => Debug.Log(message);
@@ -134,7 +121,7 @@ public class MonoBehaviour : Behaviour
 
 public sealed class Transform : Component
 {
-    internal List<Transform> children = new List<Transform>();
+    internal List<Transform> children = new();
     public Vector3 localPosition;
     public Quaternion localRotation = Quaternion.identity;
     public Transform parent { get; internal set; }
@@ -159,17 +146,17 @@ public sealed class Transform : Component
     public void SetParent(Transform newParent)
     {
         (Vector3 pos, Quaternion rot) = (position, rotation);
-        if (parent == null) Engine.roots.Remove(gameObject);
-        else parent.children.Remove(this);
-        if ((parent = newParent) == null) Engine.roots.Add(gameObject);
-        else parent.children.Add(this);
+        parent?.children.Remove(this);
+        Engine.roots.Remove(gameObject);
+        (parent = newParent)?.children.Add(this);
+        if (parent == null) Engine.roots.Add(gameObject);
         (position, rotation) = (pos, rot);
     }
 
     internal override Component Clone()
     {
         Transform copy = (Transform)base.Clone();
-        (copy.children, copy.parent) = (new List<Transform>(), null);
+        (copy.children, copy.parent) = (new(), null);
         return copy;
     }
 }
@@ -186,53 +173,26 @@ public sealed class CreateAssetMenuAttribute : Attribute { }
 public struct Vector3(float x, float y, float z)
 {
     public float x = x, y = y, z = z;
-    public static Vector3 zero => new Vector3(0, 0, 0);
-    public static Vector3 up => new Vector3(0, 1, 0);
-    public static Vector3 forward => new Vector3(0, 0, 1);
-    public float this[int i] => i == 0 ? x : i == 1 ? y : z;
-    public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
-    public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : zero;
-    public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
-    public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-    public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-    public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
-    public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
+    internal Num.Vector3 n => new(x, y, z);
+    internal static Vector3 From(Num.Vector3 v) => new(v.X, v.Y, v.Z);
+    public static Vector3 forward => new(0, 0, 1);
+    public Vector3 normalized => From(Num.Vector3.Normalize(n));
+    public static Vector3 operator +(Vector3 a, Vector3 b) => From(a.n + b.n);
+    public static Vector3 operator -(Vector3 a, Vector3 b) => From(a.n - b.n);
+    public static Vector3 operator *(Vector3 a, float d) => From(a.n * d);
     public override string ToString() => FormattableString.Invariant($"({x:0.00}, {y:0.00}, {z:0.00})");
 }
 
-// Rotations in degrees, left-handed with y up and z forward.
-public struct Quaternion(float x, float y, float z, float w)
+// Angles in degrees; Euler turns around z, then x, then y.
+public struct Quaternion(Num.Quaternion q)
 {
-    public float x = x, y = y, z = z, w = w;
-    public static Quaternion identity => new Quaternion(0, 0, 0, 1);
-
-    public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
-        a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
-        a.w * b.y - a.x * b.z + a.y * b.w + a.z * b.x,
-        a.w * b.z + a.x * b.y - a.y * b.x + a.z * b.w,
-        a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
-
-    public static Vector3 operator *(Quaternion q, Vector3 v)
-    {
-        Vector3 u = new Vector3(q.x, q.y, q.z), t = Vector3.Cross(u, v) * 2;
-        return v + t * q.w + Vector3.Cross(u, t);
-    }
-
-    public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
-    static Quaternion AngleAxis(float angle, Vector3 axis) => Add(new Quaternion(axis.x, axis.y, axis.z, 0), MathF.Sin(angle * MathF.PI / 360), identity, MathF.Cos(angle * MathF.PI / 360));
-    static Quaternion Add(Quaternion a, float da, Quaternion b, float db) => new Quaternion(a.x * da + b.x * db, a.y * da + b.y * db, a.z * da + b.z * db, a.w * da + b.w * db);
-
-    // Around z, then x, then y.
-    public static Quaternion Euler(float x, float y, float z) => AngleAxis(y, Vector3.up) * AngleAxis(x, new Vector3(1, 0, 0)) * AngleAxis(z, Vector3.forward);
+    readonly Num.Quaternion q = q;
+    public static Quaternion identity => new(Num.Quaternion.Identity);
+    public static Quaternion operator *(Quaternion a, Quaternion b) => new(a.q * b.q);
+    public static Vector3 operator *(Quaternion a, Vector3 v) => Vector3.From(Num.Vector3.Transform(v.n, a.q));
+    public static Quaternion Inverse(Quaternion a) => new(Num.Quaternion.Inverse(a.q));
+    public static Quaternion Euler(float x, float y, float z) => new(Num.Quaternion.CreateFromYawPitchRoll(y * MathF.PI / 180, x * MathF.PI / 180, z * MathF.PI / 180));
     public static Quaternion LookRotation(Vector3 forward) => Euler(-MathF.Asin(forward.normalized.y) * 180 / MathF.PI, MathF.Atan2(forward.x, forward.z) * 180 / MathF.PI, 0);
-    public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-    public static float Angle(Quaternion a, Quaternion b) => MathF.Acos(MathF.Min(MathF.Abs(Dot(a, b)), 1)) * 360 / MathF.PI;
-
-    public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-    {
-        t = Math.Clamp(t, 0, 1);
-        float dot = Dot(a, b), theta = MathF.Acos(MathF.Min(MathF.Abs(dot), 1));
-        if (theta < 1e-4f) return b;
-        return Add(a, MathF.Sin((1 - t) * theta) / MathF.Sin(theta), b, (dot < 0 ? -1 : 1) * MathF.Sin(t * theta) / MathF.Sin(theta));
-    }
+    public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => new(Num.Quaternion.Slerp(a.q, b.q, Math.Clamp(t, 0, 1)));
+    public static float Angle(Quaternion a, Quaternion b) => MathF.Acos(MathF.Min(MathF.Abs(Num.Quaternion.Dot(a.q, b.q)), 1)) * 360 / MathF.PI;
 }
