@@ -39,7 +39,7 @@ public static class Example
         Engine.Frame();
         foreach (playerWeapon copy in new[] { player, other })
         {
-            Console.WriteLine($"camera shown {copy.neck.transform.GetChild(0).gameObject.activeSelf}, clothes on " + string.Join(", ", copy.GetComponentsInChildren<clothingPart>().Select(p => p.transform.parent.gameObject.name)));
+            Console.WriteLine($"camera shown {copy.neck.transform.GetChild(0).gameObject.activeSelf}, clothes on " + string.Join(", ", copy.GetComponentsInChildren<clothingPart>().Select(p => p.gameObject.name + " on " + p.transform.parent.gameObject.name)));
         }
         foreach (string key in args.Skip(3))
         {
@@ -49,11 +49,10 @@ public static class Example
             for (int i = 0; i < 20; i++) Engine.Frame();
             if (triggers.Contains("reload")) player.gameObject.SendMessage("Reload");
             Console.WriteLine($"{key}: triggers [{string.Join(" ", triggers)}], ammo {player.currentAmmo}, projectiles {Object.FindObjectsOfType<weaponProjectile>().Length}, "
-                + $"neck pitched {Quaternion.Angle(Quaternion.identity, player.neck.transform.rotation):0.00} deg, other copy's {Quaternion.Angle(Quaternion.identity, other.neck.transform.rotation):0.00}");
+                + $"neck rotationY {player.neck.GetComponent<smoothMouseLook>().rotationY:0.00}, other copy's neck {Quaternion.Angle(player.neck.transform.rotation, other.neck.transform.rotation):0.00} deg off");
         }
     }
 
-    // Runs frames while a coroutine waits, as on a web request.
     static void Settle()
     {
         for (Engine.Frame(); Engine.RunningCoroutines > 0; Engine.Frame()) Thread.Sleep(5);

@@ -69,13 +69,14 @@ public class GameTests
     public void AnotherClientsCopyIsDressedIgnoresKeysHidesItsCameraAndFollowsTheNeck()
     {
         playerWeapon player = Spawn();
+        player.transform.position = new Vector3(5, 0, 0);
         Frames();
         playerWeapon other = Spawn(false);
         player.neck.transform.rotation = Quaternion.Euler(30, 0, 0);
         Frames(1, KeyCode.H);
         foreach (clothingAnchr[] anchors in new[] { player, other }.Select(p => p.GetComponentsInChildren<clothingAnchr>()))
         {
-            Assert.Equal(6, anchors.Sum(a => a.GetComponentsInChildren<clothingPart>().Count(p => p.anchor == a.anchor && p.transform.parent == a.transform)));
+            Assert.Equal(6, anchors.Sum(a => a.GetComponentsInChildren<clothingPart>().Count(p => p.anchor == a.anchor && p.transform.parent == a.transform && p.transform.position.Equals(a.transform.position))));
             Assert.Equal(16, anchors.Sum(a => a.GetComponentsInChildren<Transform>().Length));
         }
         Assert.Equal(("equip holster", "equip", true, false), (Triggers(player), Triggers(other), player.neck.transform.GetChild(0).gameObject.activeSelf, other.neck.transform.GetChild(0).gameObject.activeSelf));

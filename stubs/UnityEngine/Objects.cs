@@ -96,14 +96,7 @@ public class Component : Object
     public T GetComponent<T>() => gameObject.GetComponent<T>();
     public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
     public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
-    public T GetComponentInParent<T>()
-    {
-        for (Transform t = transform; t != null; t = t.parent)
-        {
-            if (t.GetComponent<T>() is T c) return c;
-        }
-        return default;
-    }
+    public T GetComponentInParent<T>() => GetComponent<T>() is T c ? c : transform.parent == null ? default : transform.parent.GetComponentInParent<T>();
 
     internal virtual Component Clone()
     {
