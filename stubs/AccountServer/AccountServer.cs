@@ -17,12 +17,13 @@ public static class AccountServer
 
     public static HttpListener Start(int port, string[] accounts)
     {
+        string[][] pairs = accounts.Select(a => a.Split(':', 2)).ToArray();
         HttpListener listener = new();
         listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
         listener.Start();
         Task.Run(async () =>
         {
-            while (listener.IsListening) Answer(await listener.GetContextAsync(), accounts.Select(a => a.Split(':', 2)).ToArray());
+            while (listener.IsListening) Answer(await listener.GetContextAsync(), pairs);
         });
         return listener;
     }

@@ -67,17 +67,18 @@ public static class Physics
         return hitInfo.collider != null;
     }
 
-    // Hits nearest first; a ray parallel to a box's faces gets infinite bounds there.
+    // Nearest hit first; a ray parallel to a box's faces gets infinite bounds.
     public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance)
     {
         Vector3 d = direction.normalized;
         return Object.FindObjectsOfType<BoxCollider>().Select(box =>
         {
+            Vector3 low = box.transform.position - box.size * 0.5f - origin, high = low + box.size;
             float near = 0, far = maxDistance;
             for (int i = 0; i < 3; i++)
             {
-                float low = (box.transform.position.n[i] - box.size.n[i] / 2 - origin.n[i]) / d.n[i], high = (box.transform.position.n[i] + box.size.n[i] / 2 - origin.n[i]) / d.n[i];
-                (near, far) = (System.MathF.Max(near, System.MathF.Min(low, high)), System.MathF.Min(far, System.MathF.Max(low, high)));
+                float a = low.n[i] / d.n[i], b = high.n[i] / d.n[i];
+                (near, far) = (System.MathF.Max(near, System.MathF.Min(a, b)), System.MathF.Min(far, System.MathF.Max(a, b)));
             }
             return (near, hit: new RaycastHit { point = origin + d * near, collider = near <= far ? box : null });
         }).Where(h => h.hit.collider != null).OrderBy(h => h.near).Select(h => h.hit).ToArray();
