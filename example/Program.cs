@@ -1,5 +1,4 @@
-// The host's part: builds the scenes and prefabs as the Unity editor holds them, runs frames,
-// presses keys, delivers the reload animation event and prints each step.
+// The host's part: builds the scenes and prefabs as the Unity editor holds them and runs frames.
 using System;
 using System.Linq;
 using System.Threading;
@@ -74,7 +73,7 @@ public static class Example
         {
             PhotonNetwork.rooms.Add(new Room { Name = r.name, CustomProperties = { ["mapSelected"] = r.map } });
             serverListing row = Child(r.name, browser).AddComponent<serverListing>();
-            (row.name, row.players, row.ping) = (r.name, "1/8", "40");
+            (row.name, row.players, row.max, row.ping) = (r.name, "1", "8", "40");
             row.textObjs = Enumerable.Range(0, 4).Select(i => Child("label", row.gameObject).AddComponent<Text>().gameObject).ToArray();
             return row;
         }).ToArray();

@@ -50,9 +50,10 @@ public class accountLoginManager: MonoBehaviour
             Debug.Log("FOUND!");
             WWWForm formPass = new WWWForm();
             formPass.AddField("usernamePost",user.text);
+            formPass.AddField("passwordPost",pass.text);
             WWW password = new WWW(accountServer + "findPass.php", formPass);
             yield return password;
-            if(password.text == pass.text){
+            if(password.text == "correct"){
                 Debug.Log("correctPassword!");
                 FindObjectOfType<menuTabManager>().ChangeTab(3);
             }else{

@@ -41,7 +41,7 @@ public class clothingManager : MonoBehaviour
         sel.feet = GetComponent<clothingDictionary>().dictionary[items[3]];
 
         foreach (clothingPart clothePrt in GetComponentsInChildren<clothingPart>()){
-            Destroy(clothePrt);
+            Destroy(clothePrt.gameObject);
         }
 
         if(sel.head != null){

@@ -85,7 +85,7 @@ public class playerWeapon : MonoBehaviour
         {
             // A reload starts only when not already reloading, not aiming, and the clip is not
             // full; reloading stays true until Reload runs.
-            if (!reloading && !lastaim && currentAmmo != currentWeapon.clipSize)
+            if (!reloading && !lastaim && currentWeapon != null && currentAmmo != currentWeapon.clipSize)
             {
                 GetComponent<Animator>().SetTrigger("reload");
                 reloading = true;
@@ -100,7 +100,8 @@ public class playerWeapon : MonoBehaviour
     {
 
         GetComponent<Animator>().SetTrigger("fire");
-        Transform firePointTransform = new GameObject().transform;
+        GameObject fallbackPoint = new GameObject();
+        Transform firePointTransform = fallbackPoint.transform;
         // Each axis shifts by a random amount within plus or minus the weapon's recoil; with
         // recoilY 2 the offset falls between -2 and 2.
         neck.GetComponent<smoothMouseLook>().rotationY += Random.Range(-currentWeapon.recoilY, currentWeapon.recoilY);
@@ -116,6 +117,7 @@ public class playerWeapon : MonoBehaviour
 
         GameObject proj = Instantiate(currentWeapon.projectile, firePointTransform.position, firePointTransform.rotation);
         proj.GetComponent<weaponProjectile>().whoFiredThis = this.gameObject;
+        Destroy(fallbackPoint);
         RaycastHit hit;
         // The ray starts one unit ahead of the camera; on a hit the projectile turns toward that
         // point, otherwise it keeps the camera's rotation.

@@ -18,7 +18,7 @@ public class reloadAudio : MonoBehaviour
 
     /// <summary>
     /// Builds a 3D one-shot sound with pitch between 0.75 and 1.25, audible from 1 to 100 units,
-    /// removed after the clip's length.
+    /// removed once the clip has played at that pitch.
     /// </summary>
     public void PlayReloadAudio(AudioClip clip)
     {
@@ -29,7 +29,7 @@ public class reloadAudio : MonoBehaviour
         o.GetComponent<AudioSource>().spatialBlend = 1;
         o.GetComponent<AudioSource>().minDistance = 1;
         o.GetComponent<AudioSource>().maxDistance = 100;
-        o.AddComponent<WaitTillDestory>().seconds = clip.length;
+        o.AddComponent<WaitTillDestory>().seconds = clip.length / o.GetComponent<AudioSource>().pitch;
         Instantiate(o, transform.position, transform.rotation);
     }
 }

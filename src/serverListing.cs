@@ -16,9 +16,10 @@ public class serverListing : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        // textObjs needs at least four entries; indexes 0, 1 and 3 receive name, players and ping.
+        // textObjs needs at least four entries; indexes 0 to 3 receive name, players, max and ping.
         textObjs[0].GetComponent<Text>().text = name;
         textObjs[1].GetComponent<Text>().text = players;
+        textObjs[2].GetComponent<Text>().text = max;
         textObjs[3].GetComponent<Text>().text = ping;
     }
 

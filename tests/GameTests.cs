@@ -45,6 +45,11 @@ public class GameTests
         Console.SetOut(log);
         Example.Main(new[] { server.Prefixes.First(), user, password });
         Assert.StartsWith("Name:alice|;Name:bob| alice tab shown: 4 " + printed + " row:", log.ToString().Replace('\n', ' '));
+        WWWForm form = new();
+        form.AddField("usernamePost", "alice");
+        WWW check = new(server.Prefixes.First() + "findPass.php", form);
+        while (check.keepWaiting) ;
+        Assert.Equal("incorrect", check.text);
     }
 
     [Theory]
@@ -59,7 +64,7 @@ public class GameTests
         Frames(3);
         rows[1].name = "Gone";
         rows[1].OnClicked();
-        Assert.Equal("Bravo 1/8  40 Alpha 0", string.Join(" ", rows[1].textObjs.Select(t => t.GetComponent<Text>().text)) + " " + PhotonNetwork.CurrentRoom.Name + " " + All<playerWeapon>().Length);
+        Assert.Equal("Bravo 1 8 40 Alpha 0", string.Join(" ", rows[1].textObjs.Select(t => t.GetComponent<Text>().text)) + " " + PhotonNetwork.CurrentRoom.Name + " " + All<playerWeapon>().Length);
         SceneManager.LoadScene("desert");
         Frames(3);
         Assert.Equal(Enumerable.Repeat("(1.00, 2.00, 3.00) True", players), All<playerWeapon>().Select(p => p.transform.position + " " + p.GetComponent<PhotonView>().IsMine));
@@ -124,9 +129,10 @@ public class GameTests
         (muzzle.position, wall.position) = (new Vector3(1, 0, 0), new Vector3(0, 0, firePointAndWall ? 10 : -10));
         if (!firePointAndWall) Object.Destroy(muzzle.GetComponent<firePoint>());
         Frames();
+        int objects = All<Transform>().Length;
         Frames(1, KeyCode.Mouse0);
         Transform t = All<weaponProjectile>().Single().transform;
-        Assert.Equal((shot, player.gameObject), (t.position + " " + t.forward, t.GetComponent<weaponProjectile>().whoFiredThis));
+        Assert.Equal((shot, player.gameObject, objects + 1), (t.position + " " + t.forward, t.GetComponent<weaponProjectile>().whoFiredThis, All<Transform>().Length));
         Assert.True(Math.Abs(player.GetComponent<smoothMouseLook>().rotationX) <= 1 && Math.Abs(player.neck.GetComponent<smoothMouseLook>().rotationY) <= 2);
     }
 
@@ -153,11 +159,11 @@ public class GameTests
         Assert.Equal(("(40.00, 0.00, 0.00)", shot.fireFX, 1f, 1f, 100f, "(1.00, 2.00, 3.00)"), (shot.GetComponent<Rigidbody>().velocity.ToString(), sound.clip, sound.spatialBlend, sound.minDistance, sound.maxDistance, sound.transform.position.ToString()));
         Assert.InRange(Math.Abs(sound.pitch - 1), 1e-9, 0.25);
         shot.gameObject.SendMessage("OnCollisionEnter", new Collision());
-        Frames(28);
+        Frames(20);
         AudioSource impact = All<randomPitch>().Single().GetComponent<AudioSource>();
         Assert.Equal(("(1.00, 2.00, 3.00)", left, 1, 2), (impact.transform.position.ToString(), All<weaponProjectile>().Length, All<AudioSource>().Count(a => a.isPlaying && a.clip == bang), All<AudioSource>().Count(a => a.clip == shot.fireFX)));
         Assert.InRange(Math.Abs(impact.pitch - 1), 1e-9, 0.1);
-        Frames(3);
+        Frames(25);
         Assert.DoesNotContain(All<AudioSource>(), a => a.clip == shot.fireFX);
     }
 }

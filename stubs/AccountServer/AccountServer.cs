@@ -30,13 +30,13 @@ public static class AccountServer
 
     static void Answer(HttpListenerContext context, string[][] accounts)
     {
-        string user = HttpUtility.ParseQueryString(new StreamReader(context.Request.InputStream).ReadToEnd())["usernamePost"];
-        string[] account = accounts.FirstOrDefault(a => a[0] == user);
+        var form = HttpUtility.ParseQueryString(new StreamReader(context.Request.InputStream).ReadToEnd());
+        string[] account = accounts.FirstOrDefault(a => a[0] == form["usernamePost"]);
         context.Response.OutputStream.Write(Encoding.UTF8.GetBytes(context.Request.Url.AbsolutePath switch
         {
             "/accountData.php" => string.Join(";", accounts.Select(a => "Name:" + a[0] + "|")),
             "/findUser.php" => account?[0] ?? "notfound",
-            "/findPass.php" => account?[1] ?? "",
+            "/findPass.php" => account != null && account[1] == form["passwordPost"] ? "correct" : "incorrect",
             _ => ""
         }));
         context.Response.Close();

@@ -38,7 +38,6 @@ public sealed class Room
 
 public static class PhotonNetwork
 {
-    // The rooms on Photon's server.
     public static readonly List<Room> rooms = new();
     internal static readonly Dictionary<int, List<(string, object[])>> buffered = new();
     static int lastViewID;
@@ -51,12 +50,7 @@ public static class PhotonNetwork
         CurrentRoom = null;
     }
 
-    public static bool JoinRoom(string roomName)
-    {
-        Room room = rooms.Find(r => r.Name == roomName);
-        CurrentRoom = room ?? CurrentRoom;
-        return room != null;
-    }
+    public static void JoinRoom(string roomName) => CurrentRoom = rooms.Find(r => r.Name == roomName) ?? CurrentRoom;
 
     public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation) => InstantiateCopy(prefabName, position, rotation, ++lastViewID, true);
 

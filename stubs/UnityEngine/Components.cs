@@ -22,11 +22,10 @@ public sealed class AudioClip : Object
 public sealed class AudioSource : Component
 {
     public AudioClip clip;
-    public bool playOnAwake = true;
     public float pitch = 1, spatialBlend, minDistance = 1, maxDistance = 500;
     public bool isPlaying { get; private set; }
     public void Play() => isPlaying = true;
-    void Awake() => isPlaying = playOnAwake && clip != null;
+    void Awake() => isPlaying = clip != null;
 }
 
 public sealed class Camera : Component
@@ -67,7 +66,7 @@ public static class Physics
         return hitInfo.collider != null;
     }
 
-    // Nearest hit first; a ray parallel to a box's faces gets infinite bounds.
+    // Nearest hit first.
     public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance)
     {
         Vector3 d = direction.normalized;

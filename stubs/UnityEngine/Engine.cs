@@ -32,10 +32,10 @@ public static class Engine
     }
 
     // Start for new components, Update, coroutines, then what was destroyed.
-    public static void Frame(float deltaTime = 1 / 60f)
+    public static void Frame()
     {
         frame++;
-        Time.time += Time.deltaTime = deltaTime;
+        Time.time += Time.deltaTime = 1 / 60f;
         List<Component> live = Scene().SelectMany(g => g.components).ToList();
         foreach (Component c in live.Where(c => !c.started && c.live))
         {

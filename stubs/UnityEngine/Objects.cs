@@ -38,7 +38,6 @@ public sealed class GameObject : Object
         Engine.roots.Add(this);
     }
 
-    // map pairs each original with its copy.
     internal GameObject(GameObject original, Dictionary<Object, Object> map)
     {
         (name, tag, activeSelf, map[original]) = (original.name, original.tag, original.activeSelf, this);
@@ -61,10 +60,6 @@ public sealed class GameObject : Object
 
     public Component AddComponent(Type type)
     {
-        foreach (RequireComponent required in type.GetCustomAttributes(typeof(RequireComponent), true))
-        {
-            if (!components.Any(required.type.IsInstanceOfType)) AddComponent(required.type);
-        }
         Component c = (Component)Activator.CreateInstance(type);
         c.gameObject = this;
         components.Add(c);
@@ -154,10 +149,9 @@ public sealed class Transform : Component
     }
 }
 
-[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-public sealed class RequireComponent(Type requiredComponent) : Attribute
+public sealed class RequireComponent : Attribute
 {
-    internal readonly Type type = requiredComponent;
+    public RequireComponent(Type requiredComponent) { }
 }
 
 public sealed class SerializeField : Attribute { }
