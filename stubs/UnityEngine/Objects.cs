@@ -56,11 +56,10 @@ public sealed class GameObject : Object
 
     public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
     public void SetActive(bool value) => activeSelf = value;
-    public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
-    public Component AddComponent(Type type)
+    public T AddComponent<T>() where T : Component
     {
-        Component c = (Component)Activator.CreateInstance(type);
+        T c = Activator.CreateInstance<T>();
         c.gameObject = this;
         components.Add(c);
         Engine.Send(c, "Awake");
