@@ -66,7 +66,7 @@ public static class Physics
         return hitInfo.collider != null;
     }
 
-    // Nearest hit first.
+    // Nearest hit first; a ray parallel to a box's faces gets infinite bounds.
     public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance)
     {
         Vector3 d = direction.normalized;
