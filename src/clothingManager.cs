@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 public class clothingManager : MonoBehaviour
@@ -29,16 +28,11 @@ public class clothingManager : MonoBehaviour
     [Photon.Pun.PunRPC]
     void UpdateSelection(int h, int b, int p, int f){
         clothingSelection sel = new clothingSelection();
-        List<int> items = new List<int>();
-        items.Add(h);
-        items.Add(b);
-        items.Add(p);
-        items.Add(f);
 
-        sel.head = GetComponent<clothingDictionary>().dictionary[items[0]];
-        sel.body = GetComponent<clothingDictionary>().dictionary[items[1]];
-        sel.pants = GetComponent<clothingDictionary>().dictionary[items[2]];
-        sel.feet = GetComponent<clothingDictionary>().dictionary[items[3]];
+        sel.head = GetComponent<clothingDictionary>().dictionary[h];
+        sel.body = GetComponent<clothingDictionary>().dictionary[b];
+        sel.pants = GetComponent<clothingDictionary>().dictionary[p];
+        sel.feet = GetComponent<clothingDictionary>().dictionary[f];
 
         foreach (clothingPart clothePrt in GetComponentsInChildren<clothingPart>()){
             Destroy(clothePrt.gameObject);
