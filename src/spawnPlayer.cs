@@ -35,7 +35,7 @@ public class spawnPlayer : MonoBehaviour
         yield return new WaitUntil(() => SceneManager.GetActiveScene().name == obj.ToString() && SceneManager.GetActiveScene().isLoaded == true);
         if (!spawned)
         {
-            GameObject o = PhotonNetwork.Instantiate("Player", transform.position, transform.rotation);
+            PhotonNetwork.Instantiate("Player", transform.position, transform.rotation);
             // The spawned flag prevents a second networked Player from being created.
             spawned = true;
         }
